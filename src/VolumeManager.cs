@@ -13,6 +13,10 @@ public class VolumeManager : MonoBehaviour {
 			PlayerPrefs.SetInt("VolumeSounds", 100);
 		}
 
+		UpdateVolume();
+	}
+	
+	public void UpdateVolume() {
 		if (isSound)
 		{
 			// Stored levels run 0 to 100 and are scaled to the 0 to 1 AudioSource range.
@@ -21,9 +25,5 @@ public class VolumeManager : MonoBehaviour {
 		{
 			GetComponent<AudioSource>().volume = (PlayerPrefs.GetInt("VolumeMusic")) / 100f;
 		}
-		
 	}
-	
-	public void UpdateVolume() {
-     }
 }
