@@ -71,32 +71,32 @@ public class Themes : MonoBehaviour
 		doc.Load(path);
 
 		XmlNode xmlShowNode = doc.SelectSingleNode("themes/show");
-		string themeIdStr = xmlShowNode.Attributes["theme"].Value;
+		string themeIdStr = xmlShowNode?.Attributes["theme"]?.Value;
 		// The id read from the show element picks which theme element supplies the colours, so
 		// several themes can sit in one file.
 		XmlNode xmlTheme = doc.SelectSingleNode("//*[@id='" + themeIdStr + "']");
 
-		backgroundColor = SetColor(backgroundColor, xmlTheme["Background"].InnerText);
-		bulletColor = SetColor(bulletColor, xmlTheme["Bullet"].InnerText);
+		backgroundColor = SetColor(backgroundColor, xmlTheme?["Background"]?.InnerText);
+		bulletColor = SetColor(bulletColor, xmlTheme?["Bullet"]?.InnerText);
 		// The ball colour is always black here and is never read from the file.
 		ballColor = hexToColor("#000000");
 
-		teamColors[0] = SetColor(teamColors[0], xmlTheme["Team1"].InnerText);
-		teamNames[0] = SetString(teamNames[0], xmlTheme["Team1"].Attributes["name"].Value);
-		teamColors[1] = SetColor(teamColors[1], xmlTheme["Team2"].InnerText);
-		teamNames[1] = SetString(teamNames[1], xmlTheme["Team2"].Attributes["name"].Value);
+		teamColors[0] = SetColor(teamColors[0], xmlTheme?["Team1"]?.InnerText);
+		teamNames[0] = SetString(teamNames[0], xmlTheme?["Team1"]?.Attributes["name"]?.Value);
+		teamColors[1] = SetColor(teamColors[1], xmlTheme?["Team2"]?.InnerText);
+		teamNames[1] = SetString(teamNames[1], xmlTheme?["Team2"]?.Attributes["name"]?.Value);
 
 		// Elements Player1 to Player8 map to indices 0 to 7; all eight are read.
 		for (int i = 0; i < playerColors.Length; i++)
-			playerColors[i] = SetColor(playerColors[i], xmlTheme["Player" + (i + 1)].InnerText);
+			playerColors[i] = SetColor(playerColors[i], xmlTheme?["Player" + (i + 1)]?.InnerText);
 	}
 
 	/// <summary>
-	/// Keeps the current colour when the text is null, so a default from InitColors survives.
+	/// Keeps the current colour when the text is missing or empty, so a default from InitColors survives.
 	/// </summary>
 	Color SetColor(Color color, string hex)
 	{
-		if (hex != null)
+		if (!string.IsNullOrEmpty(hex))
 			color = hexToColor(hex);
 		return color;
 	}

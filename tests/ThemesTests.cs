@@ -52,6 +52,22 @@ public class ThemesTests : SceneTest {
 	}
 
 	[Fact]
+	public void MissingOrEmptyEntriesKeepTheDefaults () {
+		string file = Path.Combine(Application.dataPath, "themes.xml");
+		File.WriteAllText(file, "<themes><show theme='1'/><theme id='1'><Background/><Team1>#010203</Team1></theme></themes>");
+		Themes themes = StartedThemes();
+		Assert.Equal("#877E76", Themes.colorToHex(Camera.main.backgroundColor));
+		Assert.Equal("#010203 Red Blue", Themes.colorToHex(themes.GetTeamColor(1)) + " " + themes.GetTeamName(1) + " " + themes.GetTeamName(2));
+
+		File.WriteAllText(file, "<themes><show theme='5'/>" + Theme(1) + "</themes>");
+		Engine.Reset();
+		Program.BuildScene();
+		themes = StartedThemes();
+		Assert.Equal("#877E76", Themes.colorToHex(Camera.main.backgroundColor));
+		Assert.Equal("#A9EE81", themes.GetPlayerColorString(0));
+	}
+
+	[Fact]
 	public void HexToColorTakesPrefixesAndAlpha () {
 		Assert.Equal("#877E76", Themes.colorToHex(Themes.hexToColor("0x877e76")));
 		Assert.Equal(1f, Themes.hexToColor("#877E76").a);
