@@ -203,8 +203,7 @@ public class Themes : MonoBehaviour
 
 	public static string colorToHex(UnityEngine.Color32 color)
 	{
-		string hex = "#" + color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
-		return hex;
+		return "#" + color.r.ToString("X2") + color.g.ToString("X2") + color.b.ToString("X2");
 	}
 
 	/// <summary>
@@ -221,6 +220,6 @@ public class Themes : MonoBehaviour
 		byte b = byte.Parse(hex.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
 		if (hex.Length == 8)
 			a = byte.Parse(hex.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
-		return (Color32)(new Color32(r, g, b, a));
+		return new Color32(r, g, b, a);
 	}
 }
