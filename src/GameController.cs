@@ -52,7 +52,7 @@ public class GameController : MonoBehaviour {
 				break;
 
 		}
-		GetComponent<NetworkView>().RPC("SetPlayersBullet", RPCMode.All, 3);
+		GetComponent<NetworkView>().RPC("SetPlayersBullet", RPCMode.All, numberBullets);
 		StartCoroutine("RespawnBullet");
 	}
 
