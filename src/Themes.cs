@@ -150,7 +150,7 @@ public class Themes : MonoBehaviour
 				sw.WriteEndElement();
 			}
 
-			sw.WriteEndElement(); // </themes> 
+			sw.WriteEndElement(); // </theme>
 		}
 		catch (Exception ex)
 		{
